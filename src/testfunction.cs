@@ -1,0 +1,18 @@
+using UnityEngine;
+
+[System.Serializable]
+public class testfunction : MonoBehaviour
+{
+	public testfunction() {}
+	public virtual void  Start (){}
+	public virtual void  Update (){}
+	
+	/// <summary>
+	/// Only prints a test message.
+	/// </summary>
+	public virtual void  DrawBannerAd (){
+		print("test js");
+	}
+	
+	public virtual void Main() {}
+}
