@@ -94,11 +94,11 @@ public class GenerateRandomtrack : MonoBehaviour {
 	
 	public virtual void InitGame () {
 		spaceshipRigidbody = spaceshipTransform.rigidbody;
-		G = (spaceshipTransform.GetComponent(typeof(satelite)) as satelite).gravityStrength;
+		G = (spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).gravityStrength;
 	}
 	
 	public virtual void Update () {
-		if ((spaceshipTransform.GetComponent(typeof(satelite)) as satelite).levelStarted) // the game has started
+		if ((spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).levelStarted) // the game has started
 		{
 			if (!levelStarted)
 			{
@@ -107,7 +107,7 @@ public class GenerateRandomtrack : MonoBehaviour {
 				levelStarted = true;
 			}
 			
-			if ((spaceshipTransform.GetComponent(typeof(satelite)) as satelite).dte > currentBlock*blockHeight)
+			if ((spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).dte > currentBlock*blockHeight)
 			{
 				float pM = Random.value*(maxsize-minsize) + minsize;
 				
@@ -127,7 +127,7 @@ public class GenerateRandomtrack : MonoBehaviour {
 				NewPlanet(pM, pPos);
 				
 				// every few blocks, instantiate a powerup
-				if ((!(spaceshipTransform.GetComponent(typeof(satelite)) as satelite).pickedUpPowerup) && (blockCounter == blocksPerPowerup))
+				if ((!(spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).pickedUpPowerup) && (blockCounter == blocksPerPowerup))
 				{
 					float offsetHeight = currentBlock*blockHeight+upDist - 0.5f*blockHeight - 1;
 					Instantiate(Powerups[currentPowerUp], new Vector3(0, offsetHeight, 0), Quaternion.identity);
@@ -163,7 +163,7 @@ public class GenerateRandomtrack : MonoBehaviour {
 				currentBlock ++;		
 			}
 			
-			dteText.text = Mathf.Floor((spaceshipTransform.GetComponent(typeof(satelite)) as satelite).dte).ToString();
+			dteText.text = Mathf.Floor((spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).dte).ToString();
 		}	
 	}
 	
@@ -184,11 +184,11 @@ public class GenerateRandomtrack : MonoBehaviour {
 		(newPlanetChild.rigidbody).mass = pM;
 		newPlanet.transform.localScale = 2*pM*Vector3.one;
 	
-		(spaceshipTransform.GetComponent(typeof(satelite)) as satelite).gos.Add(newPlanetChild.gameObject);
+		(spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).gos.Add(newPlanetChild.gameObject);
 		
-		if ((spaceshipTransform.GetComponent(typeof(satelite)) as satelite).gos.length > 3)
+		if ((spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).gos.length > 3)
 		{
-			GameObject go = (spaceshipTransform.GetComponent(typeof(satelite)) as satelite).gos.Shift() as GameObject;
+			GameObject go = (spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).gos.Shift() as GameObject;
 			Destroy(go.transform.parent.gameObject);
 		}
 	}

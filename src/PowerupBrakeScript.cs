@@ -42,7 +42,7 @@ public class PowerupBrakeScript : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator DoPowerUpThings(GameObject spaceship) {
-		(spaceship.GetComponent(typeof(satelite)) as satelite).pickedUpPowerup = true;
+		(spaceship.GetComponent(typeof(satelite_stripped)) as satelite_stripped).pickedUpPowerup = true;
 		
 		spaceship.audio.PlayOneShot(brakeSound);
 
@@ -63,7 +63,7 @@ public class PowerupBrakeScript : MonoBehaviour {
 		finalScale.y = initY;
 		spaceship.transform.localScale = finalScale;
 		
-		(spaceship.GetComponent(typeof(satelite)) as satelite).pickedUpPowerup = false;
+		(spaceship.GetComponent(typeof(satelite_stripped)) as satelite_stripped).pickedUpPowerup = false;
 		
 		Destroy(this.gameObject);
 	}
