@@ -38,9 +38,6 @@ public class inputHandler : MonoBehaviour
 	public virtual IEnumerator  TurnOffThrust (float turnOffTime )
 	{
 		thrustOffCount++;
-		if (ship != null) {
-			ship.thrusting = 0;
-		}
 		yield return new WaitForSeconds(turnOffTime);
 		thrustOffCount--;
 	}

@@ -31,7 +31,9 @@ public abstract class GameTest
 
 	protected static GameObject Find(string name) => Scene.All().FirstOrDefault(g => g.name == name);
 
-	protected static string Text(string name) => ((GUIText)Find(name).GetComponent(typeof(GUIText))).text;
+	protected static GUIText Label(string name) => (GUIText)Find(name).GetComponent(typeof(GUIText));
+
+	protected static string Text(string name) => Label(name).text;
 
 	protected static satelite_stripped Ship(int number) => (satelite_stripped)Find("ship" + number).GetComponent(typeof(satelite_stripped));
 

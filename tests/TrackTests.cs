@@ -18,9 +18,9 @@ public class TrackTests : GameTest
 	{
 		satelite_stripped ship = StartShip();
 		Run("wait 40");
-		Assert.True(((GUIText)Find("hsText").GetComponent(typeof(GUIText))).color.a < 0);
-		Assert.Equal(0, ((GUIText)Find("lsText").GetComponent(typeof(GUIText))).color.a);
-		Assert.True(((GUIText)Find("dteText").GetComponent(typeof(GUIText))).color.a > 0.8f);
+		Assert.True(Label("hsText").color.a < 0);
+		Assert.Equal(0, Label("lsText").color.a);
+		Assert.True(Label("dteText").color.a > 0.8f);
 		float[] newest = Climb(ship, 1, 2);
 		Assert.NotNull(Find("brakePowerup"));
 		newest = newest.Concat(Climb(ship, 3, 3)).ToArray();

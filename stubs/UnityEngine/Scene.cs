@@ -64,13 +64,14 @@ namespace UnityEngine
 			scripts.ForEach(s => Call(s, "Update"));
 			foreach (var entry in routines.Where(r => r.resumeAt <= time + 1e-4f).ToList()) {
 				routines.Remove(entry);
-				if (Alive(entry.owner.gameObject)) StartCoroutine(entry.owner, entry.routine);
+				StartCoroutine(entry.owner, entry.routine);
 			}
 			GUI.fields.Clear();
 			scripts.ForEach(s => Call(s, "OnGUI"));
 			foreach (GameObject g in doomed)
 				if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform); else roots.Remove(g);
 			doomed.Clear();
+			// Coroutines stop with their object.
 			routines.RemoveAll(r => !Alive(r.owner.gameObject));
 			if (Application.levelToLoad >= 0) Load(Application.levelToLoad);
 		}
