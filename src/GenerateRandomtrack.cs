@@ -171,7 +171,7 @@ public class GenerateRandomtrack : MonoBehaviour {
 	{
 
 		// randomly choose a planet!
-		int ptype = (int)Mathf.Floor(Random.value*numberOfPlanets);
+		int ptype = Random.Range(0, numberOfPlanets);
 		
 		GameObject newPlanet = Instantiate(planet[ptype], pPos, Quaternion.identity) as GameObject;
 		

@@ -240,7 +240,11 @@ public class satelite_stripped : MonoBehaviour
 			// Height climbed since InitGame, used as the score.
 			dte = transform.position.y - initialPosition.y;
 		}
-		
+    }
+    
+    // Keys are read once a frame, which FixedUpdate may skip
+    public virtual void  Update ()
+    {
 		if( Input.GetKeyDown( KeyCode.Escape ) ){
 			Application.Quit();
 		}

@@ -124,5 +124,9 @@ public class FlightTests : GameTest
 		Application.quit = false;
 		Load(1, "key Menu");
 		Assert.True(Application.quit);
+		Application.quit = false;
+		Scene.frameTime = 0.005f;
+		Run("key Escape");
+		Assert.True(Application.quit);
 	}
 }

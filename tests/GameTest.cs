@@ -18,6 +18,8 @@ public abstract class GameTest
 	{
 		Levels.Register();
 		Application.quit = false;
+		Scene.frameTime = Scene.deltaTime;
+		UnityEngine.Random.generator = new System.Random();
 		PlayerPrefs.path = Path.GetTempFileName();
 	}
 

@@ -30,6 +30,15 @@ public class TrackTests : GameTest
 		Assert.Equal(3, ship.gos.length);
 		Assert.NotNull(Find("unlock2"));
 		Assert.Equal(Mathf.Floor(ship.dte).ToString(), Text("dteText"));
+		Random.generator = new Highest();
+		Track().NewPlanet(2, new Vector3(0, 80, 0));
+		Assert.Equal("planetB", ship.gos.Cast<GameObject>().Last().transform.parent.gameObject.name);
+	}
+
+	// Random.value gives 1, its top.
+	class Highest : System.Random
+	{
+		public override int Next(int min, int max) => max - 1;
 	}
 
 	[Fact]

@@ -106,8 +106,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random generator = new System.Random();
-		public static float value => (float)generator.NextDouble();
+		public static System.Random generator = new System.Random();
+		// From 0 to 1, both included.
+		public static float value => generator.Next(0, 0x1000001) / (float)0x1000000;
 		public static int Range(int min, int max) => generator.Next(min, max);
 	}
 

@@ -14,8 +14,10 @@ namespace UnityEngine
 	// The host's side: the objects in the scene, and one frame run in Unity's order.
 	public static class Scene
 	{
+		// The fixed step; a frame lasts frameTime, so a frame may run no fixed step or several.
 		public const float deltaTime = 0.02f;
-		public static float time;
+		public static float frameTime = deltaTime;
+		public static float time, fixedTime;
 		public static List<GameObject> roots = new List<GameObject>();
 		internal static List<GameObject> doomed = new List<GameObject>();
 		static List<(MonoBehaviour owner, IEnumerator routine, float resumeAt)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
@@ -48,19 +50,21 @@ namespace UnityEngine
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine.MoveNext())
-				routines.Add((owner, routine, time + (routine.Current is WaitForSeconds wait ? wait.seconds : deltaTime)));
+				routines.Add((owner, routine, time + (routine.Current is WaitForSeconds wait ? wait.seconds : frameTime)));
 		}
 
 		public static void Step()
 		{
-			time += deltaTime;
+			time += frameTime;
 			List<MonoBehaviour> scripts = Find<MonoBehaviour>();
 			foreach (MonoBehaviour script in scripts.Where(s => !s.started)) {
 				script.started = true;
 				Call(script, "Start");
 			}
-			scripts.ForEach(s => Call(s, "FixedUpdate"));
-			Physics.Simulate();
+			for (; fixedTime + deltaTime <= time + 1e-4f; fixedTime += deltaTime) {
+				scripts.ForEach(s => Call(s, "FixedUpdate"));
+				Physics.Simulate();
+			}
 			scripts.ForEach(s => Call(s, "Update"));
 			foreach (var entry in routines.Where(r => r.resumeAt <= time + 1e-4f).ToList()) {
 				routines.Remove(entry);
