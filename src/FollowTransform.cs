@@ -7,8 +7,6 @@ public class FollowTransform : MonoBehaviour {
 	public Transform targetTransform;
 	Transform thisTransform;
 	
-	public FollowTransform() {}
-	
 	public virtual void  Start (){
 		thisTransform = transform;
 	}
@@ -23,6 +21,4 @@ public class FollowTransform : MonoBehaviour {
 			thisTransform.forward = targetTransform.forward;
 		}
 	}
-	
-	public virtual void Main() {}
 }

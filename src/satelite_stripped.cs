@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections;　
+using System.Collections;
 /// <summary>
 /// Flies the ship: planet gravity, sideways thrust, edge bounces, crashes and the stored scores.
 /// </summary>
@@ -362,5 +362,4 @@ public class satelite_stripped : MonoBehaviour
 	{
 		PlayerPrefs.SetInt ("Lastscore", scoreValue);
 	}	
-	public virtual void Main() {}
 }

@@ -92,6 +92,4 @@ public class spaceShipManager : MonoBehaviour
 		var key = "freshunlocked" + ssnum;
 		PlayerPrefs.SetInt (key, val);
 	}		
-	
-	public virtual void Main() {}
 }

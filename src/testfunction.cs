@@ -3,7 +3,6 @@ using UnityEngine;
 [System.Serializable]
 public class testfunction : MonoBehaviour
 {
-	public testfunction() {}
 	public virtual void  Start (){}
 	public virtual void  Update (){}
 	
@@ -13,6 +12,4 @@ public class testfunction : MonoBehaviour
 	public virtual void  DrawBannerAd (){
 		print("test js");
 	}
-	
-	public virtual void Main() {}
 }
