@@ -181,7 +181,7 @@ public class GenerateRandomtrack : MonoBehaviour {
 		newPlanetChild.rotation = Quaternion.AngleAxis(Random.Range(0,360), Vector3.up);
 
 		// we need to set the mass of the planet!	
-		(newPlanetChild.rigidbody).mass = pM;
+		newPlanetChild.rigidbody.mass = pM;
 		newPlanet.transform.localScale = 2*pM*Vector3.one;
 	
 		(spaceshipTransform.GetComponent(typeof(satelite_stripped)) as satelite_stripped).gos.Add(newPlanetChild.gameObject);
@@ -195,13 +195,11 @@ public class GenerateRandomtrack : MonoBehaviour {
 	
 	public virtual IEnumerator FadeOutHighScore()
 	{
-		int i = 0;
-		int j = 0;
 		Color lsColor = lsText.color;
-		lsColor.a = i;
+		lsColor.a = 0;
 		lsText.color = lsColor;
 		Color lsTextColor = lsTextText.color;
-		lsTextColor.a = j;
+		lsTextColor.a = 0;
 		lsTextText.color = lsTextColor;
 		float alph1 = 1.0f;
 		while (alph1 >= -0.1f)

@@ -50,7 +50,7 @@ public class PowerupBrakeScript : MonoBehaviour {
 		for(var i = 0; i < brakeLength; i++) {
 			spaceship.rigidbody.AddForce(brakePower, ForceMode.VelocityChange);
 			
-			float ySize = 0.9f + 0.1f*Mathf.Pow(2f*i/(brakeLength*1f)-1,2);
+			float ySize = 0.9f + 0.1f*Mathf.Pow(2f*i/brakeLength-1,2);
 			
 			Vector3 scale = spaceship.transform.localScale;
 			scale.y = initY * ySize;

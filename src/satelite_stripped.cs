@@ -125,7 +125,7 @@ public class satelite_stripped : MonoBehaviour
 		gos = GameObject.FindGameObjectsWithTag("Planet");
 	
 		audio.PlayOneShot(thrustStartSound);
-		thrustLoopAudio.audio.clip = ((satelite_stripped)(GetComponent(typeof(satelite_stripped)))).thrustLoopSound;
+		thrustLoopAudio.audio.clip = thrustLoopSound;
 		thrustLoopAudio.audio.loop = true;
 		thrustLoopAudio.audio.Play();
 		
@@ -146,13 +146,11 @@ public class satelite_stripped : MonoBehaviour
 			Vector3 dir = Vector3.zero;
 					
 			// Compute Gravitation from planets
-			GameObject g;
-			foreach (object planet in gos) {
-				g = (GameObject)planet;
-				dir = (g.transform.position - transform.position);
+			foreach (GameObject planet in gos) {
+				dir = (planet.transform.position - transform.position);
 				// Pull is planet mass over squared distance raised to gravityPower, along the unit
 				// direction: mass 10 at distance 5 with power 1 gives 10/25 = 0.4.
-				netForce += (g.rigidbody.mass/Mathf.Pow(dir.sqrMagnitude, gravityPower))*dir.normalized;
+				netForce += (planet.rigidbody.mass/Mathf.Pow(dir.sqrMagnitude, gravityPower))*dir.normalized;
 			}
 			
 			// displocal holds the previous step's velocity; it starts at Vector3.up, so the first
