@@ -76,19 +76,19 @@ public class GenerateRandomtrack : MonoBehaviour {
 		
 		powerupsNum = Powerups.Length;
 		
-		UnityScript.Lang.Array po = new UnityScript.Lang.Array();
-		UnityScript.Lang.Array pb = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array lockedUnlocks = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array lockedUnlockBlocks = new UnityScript.Lang.Array();
 		
 		unlocksNum = Unlocks.Length;
 		for (int i = 0; i < unlocksNum; i ++){
 			if (GetUnlocked(UnlockSpaceshipNum[i]) != 1)
 			{
-				po.Push(Unlocks[i]);
-				pb.Push(UnlocksBlockNum[i]);
+				lockedUnlocks.Push(Unlocks[i]);
+				lockedUnlockBlocks.Push(UnlocksBlockNum[i]);
 			}
 		}
-		Unlocks = po.ToBuiltin (typeof(Transform)) as Transform[];
-		UnlocksBlockNum = pb.ToBuiltin(typeof(int)) as int[];
+		Unlocks = lockedUnlocks.ToBuiltin (typeof(Transform)) as Transform[];
+		UnlocksBlockNum = lockedUnlockBlocks.ToBuiltin(typeof(int)) as int[];
 		unlocksNum = Unlocks.Length;
 	}
 	

@@ -30,16 +30,16 @@ public class HighscoresScript : MonoBehaviour {
 	
 	public virtual void Update () {
 		if (Input.anyKey) {
-			Vector2 t_posi = Vector2.zero;
+			Vector2 touchPosition = Vector2.zero;
 
 			for(int i=0;i<Input.touchCount;i++){
 				if(Input.GetTouch(i).phase == TouchPhase.Began || Input.GetTouch(i).phase == TouchPhase.Moved || Input.GetTouch(i).phase == TouchPhase.Stationary){
 					if(Input.GetTouch(i).phase == TouchPhase.Began) 
-						t_posi = Input.GetTouch(i).position;
+						touchPosition = Input.GetTouch(i).position;
 				}
 			}
 			
-			Ray ray = Camera.main.ScreenPointToRay(new Vector3(t_posi.x, t_posi.y, 0));
+			Ray ray = Camera.main.ScreenPointToRay(new Vector3(touchPosition.x, touchPosition.y, 0));
 			RaycastHit hit;
 			if (Physics.Raycast(ray, out hit))
 			{

@@ -305,17 +305,17 @@ public class satelite_stripped : MonoBehaviour
     public virtual void  OnCollisionEnter ( Collision collision )
     {
 		var contact = collision.contacts[0];
-		var dir = Vector3.Dot(collision.relativeVelocity, contact.normal);
+		var impactSpeed = Vector3.Dot(collision.relativeVelocity, contact.normal);
 		
 		// Impact speed along the first contact normal: above 2 shows a hit effect, above
 		// minDeathSpeed it also kills.
-		if (dir > 2) {
+		if (impactSpeed > 2) {
 
         	var rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
         	Instantiate(explosionPrefab, transform.position, rot);
         	
         	//Stop collision physics on spaceship
-        	if (dir > minDeathSpeed) {
+        	if (impactSpeed > minDeathSpeed) {
 				StartCoroutine(((inputHandler)(inputHandlerObject.GetComponent(typeof(inputHandler)))).TurnOffThrust(1));
 				thrusting = 0;
 				fireEffect1.emissionRate = 0 ;
